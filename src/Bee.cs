@@ -157,13 +157,10 @@ public class Bee : MonoBehaviour {
 				
 				// set bee to stop
 				moveBee = false;
-				// Death below repeats this stop and also starts its own PauseLevelAfterTime, so a
-				// wall or floor hit runs two pause coroutines.
 				moveDir.x = 0;
 				moveDir.y = 0;
 				
 				Death();
-				StartCoroutine(PauseLevelAfterTime(2));
 			}
 
 			if(other.CompareTag("Floor")){			
@@ -175,7 +172,6 @@ public class Bee : MonoBehaviour {
 				moveDir.y = 0;
 
 				Death();
-				StartCoroutine(PauseLevelAfterTime(2));
 			}
 			
 			// Each gap counts once per trigger entry; the level banners show only on the exact

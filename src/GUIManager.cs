@@ -159,7 +159,7 @@ public class GUIManager : MonoBehaviour {
 		
 		case GUIState.Support :							// Support UI
 			// Billing is set up only when the Support screen is opened.
-			InAppBilling.instance.init();
+			GameBillingManager.init();
 			activeRecursively(mainMenuPanel.transform,false) ;
 			activeRecursively(supportPanel.transform,true);
 			break;
