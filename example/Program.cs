@@ -62,7 +62,7 @@ public static class Program {
 		Console.WriteLine("score " + gui.score.text + ", end score " + gui.endGameScore.text + ", best " + gui.endBestScore.text + ", sound " + gui.sounds.spriteName);
 		string heights = string.Join(" ", new[] { "Block0", "Block1", "Block2" }.Select(t => GameObject.FindGameObjectWithTag(t).transform.position.y.ToString("F2")));
 		Console.WriteLine("bee at " + Bee.instance.transform.position + ", block heights " + heights);
-		Console.WriteLine("banners: " + string.Join(", ", new[] { Bee.instance.level2, Bee.instance.level3 }.Where(b => b.activeSelf).Select(b => b.name)));
+		Console.WriteLine("banners: " + string.Join(", ", new[] { Bee.instance.level2, Bee.instance.level3 }.Where(b => b.activeSelf).Select(b => b.name).DefaultIfEmpty("none")));
 		Console.WriteLine("adCount " + PlayerPrefs.GetInt("adCount") + ", Best " + PlayerPrefs.GetInt("Best") + ", adsfree " + PlayerPrefs.GetInt("adsfree"));
 	}
 }
