@@ -41,8 +41,7 @@ public class BlockGeneration : MonoBehaviour {
 		newPosition.x = myTransform.position.x;						// generate random height in the range
 		newPosition.y = UnityEngine.Random.Range(minHeight, maxHeight);
 						
-	// The Vector2 conversion drops Z, so the block is placed at depth 0 after the move.
-	myTransform.position = Vector2.MoveTowards(myTransform.position, newPosition, 1);	// move block
+	myTransform.position = Vector3.MoveTowards(myTransform.position, newPosition, 1);	// move block
 	}
 
 	/// <summary>

@@ -161,6 +161,13 @@ public class JobTests {
 			Assert.Equal(x + 29.8f, moved.position.x, 3);
 			if(pair[1].StartsWith("Block")) Assert.InRange(moved.position.y, 0, 2);
 		}
+		// a block laid at another depth keeps it when it picks a new height
+		GameObject lane = new GameObject("Block");
+		lane.transform.position = new Vector3(40, 0, 3);
+		BlockGeneration block = lane.AddComponent<BlockGeneration>();
+		lane.SendMessage("Awake");
+		block.setNewPosition();
+		Assert.Equal(3, lane.transform.position.z);
 	}
 
 	// how far the block travels, up or down, in ten steps, the bee held where it started
