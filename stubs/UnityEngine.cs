@@ -108,11 +108,7 @@ namespace UnityEngine {
 	public struct Vector2 {
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta) {
-			return Vector3.MoveTowards(current, target, maxDistanceDelta);
-		}
 	}
 
 	public struct Vector3 {
