@@ -123,11 +123,9 @@ public class Bee : MonoBehaviour {
 
 		// if START
 		if(moveBee){
-			float TempStorX = worldDir.x;
-			
 			// translate all floor blocks and moving blocks
-			FloorBlocks.transform.Translate(Vector3.left * TempStorX * Time.deltaTime, Space.World);	// floor blocks
-			DynamicBlocks.transform.Translate(Vector3.left * TempStorX * Time.deltaTime, Space.World);	// moving blocks
+			FloorBlocks.transform.Translate(Vector3.left * worldDir.x * Time.deltaTime, Space.World);	// floor blocks
+			DynamicBlocks.transform.Translate(Vector3.left * worldDir.x * Time.deltaTime, Space.World);	// moving blocks
 
 
 			// Velocity is overwritten with moveDir whenever its Y differs, so collisions cannot
@@ -309,25 +307,25 @@ public class Bee : MonoBehaviour {
 		if(bodyRigidBody == null){
 			bodyRigidBody = body.AddComponent<Rigidbody>();
 			bodyRigidBody.mass = 3;            			// create body rigid body and set body mass
-			BoxCollider col = body.AddComponent<BoxCollider>();
+			body.AddComponent<BoxCollider>();
 		}
 
 		if(headRigidBody == null){
 			headRigidBody = head.AddComponent<Rigidbody>();
 			headRigidBody.mass = 1;            			// create head rigid body and set head mass
-			BoxCollider col2 = head.AddComponent<BoxCollider>();
+			head.AddComponent<BoxCollider>();
 		}
 
 		if(leftWingRigidBody == null){
 			leftWingRigidBody = leftWing.AddComponent<Rigidbody>();
 			leftWingRigidBody.mass = 2;           		 // create left wing rigid body and set left wing mass
-			BoxCollider col3 = leftWing.AddComponent<BoxCollider>();
+			leftWing.AddComponent<BoxCollider>();
 		}
 
 		if(rightWingRigidBody == null){
 			rightWingRigidBody = rightWing.AddComponent<Rigidbody>();
 			rightWingRigidBody.mass = 2;      			// create right wing rigid body and set right wing mass
-			BoxCollider col4 = rightWing.AddComponent<BoxCollider>();
+			rightWing.AddComponent<BoxCollider>();
 		}
 	}
 
