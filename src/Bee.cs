@@ -85,8 +85,8 @@ public class Bee : MonoBehaviour {
 		_Rigidbody.isKinematic = true;       							// rigidBody remains static at start
 
 		IDsky = UnityEngine.Random.Range(0, skyMaterials.Length);		// get Sky Material ID
-		GameObject FG            = GameObject.FindGameObjectWithTag("Sky") ;			// get sky sphere
-		MeshRenderer Skymesh =  FG.GetComponent<MeshRenderer>();						// get sky sphere mesh
+		GameObject skySphere     = GameObject.FindGameObjectWithTag("Sky") ;			// get sky sphere
+		MeshRenderer Skymesh =  skySphere.GetComponent<MeshRenderer>();						// get sky sphere mesh
 		Skymesh.material = skyMaterials[IDsky] ;										// assign Sky Sphere Material
 
 		firstPass  = true  ;
