@@ -114,7 +114,7 @@ public class GUIManager : MonoBehaviour {
 
 	#endregion
 
-	#region m 	Contorl GUI
+	#region Control GUI
 
 	//common function to show or hide the GUI according to its current state
 	public void showGUI(GUIState state){
